@@ -28,7 +28,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
         internal Component Copy() => (Component)MemberwiseClone();
     }
@@ -255,7 +254,7 @@ namespace UnityEngine
     {
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className)
         {
             this.className = className;
         }
