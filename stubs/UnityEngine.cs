@@ -27,7 +27,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public override string name => gameObject.name;
         public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
         internal Component Copy() => (Component)MemberwiseClone();
     }
