@@ -58,7 +58,7 @@ public class Game : MonoBehaviour
    		
    		int i = 0;
    		
-   		GameObject bg = GameObject.Find("bg").gameObject;
+   		GameObject bg = GameObject.Find("bg");
    		UISprite cell_sprite = cell.GetComponent<UISprite>();
    		
    		for(int indexY = 0; indexY < cellCountY; indexY++)

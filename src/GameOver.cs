@@ -9,7 +9,7 @@ public class GameOver : MonoBehaviour
 	void Start()
 	{
 	    Debug.Log(Game.score);
-	    GameObject label = GameObject.Find("TimeLabel").gameObject;
+	    GameObject label = GameObject.Find("TimeLabel");
 	    label.GetComponent<UILabel>().text = Game.score.ToString("TIME: 0.000");
 	    
 	    // Reads the static Game.score. A score of 0 is not saved.
