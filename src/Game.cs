@@ -164,14 +164,14 @@ public class Game : MonoBehaviour
    		// Turn the previous cell's header labels back to black before moving on.
    		if(init == false)
    		{
-	   		int offIndexXObj1 = getCellIndex(indexX, 0);
-	   		GameObject prevObj1 = cellObjArray[offIndexXObj1];
+	   		int prevOffIndexX = getCellIndex(indexX, 0);
+	   		GameObject prevObj1 = cellObjArray[prevOffIndexX];
 	   		UISprite prev_sprite1 = prevObj1.GetComponent<UISprite>();
 	   		prev_sprite1.GetComponentInChildren<UILabel>().color = Color.black;
 	   		Debug.Log(prev_sprite1.GetComponentInChildren<UILabel>().text);
 	   		
-	   		int offIndexYObj1 = getCellIndex(0, indexY);
-	   		GameObject prevObj2 = cellObjArray[offIndexYObj1];
+	   		int prevOffIndexY = getCellIndex(0, indexY);
+	   		GameObject prevObj2 = cellObjArray[prevOffIndexY];
 	   		UISprite prev_sprite2 = prevObj2.GetComponent<UISprite>();
 	   		prev_sprite2.GetComponentInChildren<UILabel>().color = Color.black;
 	   		
