@@ -74,7 +74,6 @@ public class Game : MonoBehaviour
    				// Grid width without the trailing gap. With a 40-pixel sprite this is 42 * 10 - 2
    				// = 418, and column 0 sits at 0 - 209 + 20 = -189, so the grid is centred on x 0.
    				float width = (cell_sprite.width + space_offset) * cellCountX - space_offset;
-   				float height = (cell_sprite.height + space_offset) * cellCountY - space_offset;
    				float xpos = (indexX * ( cell_sprite.width + space_offset)) - width / 2 + cell_sprite.width / 2;
    				// Rows go downward from y 0, the top row.
    				float ypos = -indexY * (cell_sprite.height + space_offset);
