@@ -228,7 +228,7 @@ public class JobsTests
         Assert.Equal(99999999, Ranking.readScore()[0]);
         Directory.SetCurrentDirectory(folder);
         Tap("Ranking");
-        string[] labels = Enumerable.Range(1, 5).Select(i => GameObject.Find("RankLabel" + i).GetComponent<UILabel>().text).ToArray();
+        string[] labels = Enumerable.Range(1, Ranking.MAX_RANKING_COUNT).Select(i => GameObject.Find("RankLabel" + i).GetComponent<UILabel>().text).ToArray();
         Assert.Equal(new[] { "1.250", "2.500", "---", "---", "---" }, labels);
         Tap("Retry");
         Loaded("Game");
